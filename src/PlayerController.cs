@@ -96,12 +96,8 @@ public class PlayerController : MonoBehaviour
                 else
                 {
                     verticalVelocity -= (gravity * Time.deltaTime);
-                    // While airborne, upward speed decays from jumpForce to 0 and is held at 0. A
-                    // down swipe sets it to -jumpForce for a fast drop.
-                    if (verticalVelocity < 0)
-                    {
-                        verticalVelocity = 0;
-                    }
+                    // While airborne, gravity pulls the speed down from jumpForce until the runner
+                    // lands. A down swipe sets it to -jumpForce for a fast drop.
                     if (MobileInput.Instance.SwipeDown)
                     {
                         verticalVelocity = -jumpForce;
@@ -167,11 +163,11 @@ public class PlayerController : MonoBehaviour
                 transform.position = new Vector3(transform.position.x, -0.16f, transform.position.z);
             }
 
-            // This is an exact float match. moved is also read by Move, which ignores swipes while
-            // it is true.
-            if(transform.position.x == targetPosition.x)
+            // Once the runner is within a small distance of its lane's x, Move takes the next swipe
+            // again. x only nears the lane's x, so an exact match would never hold.
+            if(Mathf.Abs(transform.position.x - targetPosition.x) < 0.1f)
             {
-                moved = true;
+                moved = false;
             }
         }
     }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using Facebook.Unity;
 
 /// <summary>
 /// The coins panel gives coins for a share once per 24 hours and for a rewarded video.
@@ -70,6 +71,20 @@ public class UICookiesManager : MonoBehaviour {
 
     public void ShareFb()
     {
+        FB.ShareLink(new Uri("https://play.google.com/store/apps/details?id=" + Application.identifier), callback: ShareFbResult);
+    }
+
+    void ShareFbResult(IShareResult result)
+    {
+        // A cancelled share or an error gives no bottles.
+        if (result.Cancelled || !string.IsNullOrEmpty(result.Error))
+        {
+            FailedToShareFb();
+        }
+        else
+        {
+            SuccessShareFb();
+        }
     }
 
     public void FailedToShareFb()

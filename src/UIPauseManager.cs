@@ -50,6 +50,6 @@ public class UIPauseManager : MonoBehaviour
 
 	public void SettingButton()
 	{
-		
+		UISettingManager.Instance.ShowSettingsPanel ();
 	}
 }

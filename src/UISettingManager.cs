@@ -1,5 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Facebook.Unity;
+using System;
 
 public class UISettingManager : MonoBehaviour 
 {
@@ -65,7 +67,7 @@ public class UISettingManager : MonoBehaviour
 
 	public void Share()
 	{
-		
+		FB.ShareLink(new Uri("https://play.google.com/store/apps/details?id=" + Application.identifier));
 	}
 
 	public void Rate()
