@@ -45,7 +45,7 @@ public static class GameScene
         Obj("Head", runner, 0, 1.8f).AddComponent<HeadPlayerCollider>();
         CollectorTrigger collector = Script<CollectorTrigger>("Collector");
         collector.player = runner.transform;
-        Box(collector.gameObject, Vector3.zero, new Vector3(1, 1, 1), true);
+        Box(collector.gameObject, new Vector3(0, 0.5f, 0), new Vector3(1.5f, 3, 1.5f), true);
         CameraFollow cam = Script<CameraFollow>("Camera");
         cam.transform.position = new Vector3(0, 6, -10);
         cam.lookAt = runner.transform;

@@ -86,8 +86,9 @@ public static class Program
         if (button == null) return "No button named " + name;
         if (!button.gameObject.activeInHierarchy) return name + " is not shown";
         if (!button.interactable) return name + " is disabled";
+        // A frame for the click, and one for a scene it loads to start.
         button.onClick.Invoke();
-        EngineHost.RunFrames(1);
+        EngineHost.RunFrames(2);
         return "";
     }
 

@@ -34,8 +34,12 @@ public sealed class Play : IDisposable
 
     public static PlayerController Runner { get { return UnityEngine.Object.FindObjectOfType<PlayerController>(); } }
     public static Vector3 At { get { return Runner.transform.position; } }
+    public static bool Crashed { get { return Runner.GetComponent<Animator>().triggers.Contains("Fall"); } }
     public static bool Open(string name) { return GameObject.Find(name) != null; }
     public static string Text(string name) { return UnityEngine.Object.FindObjectsOfType<Text>(true).First(t => t.gameObject.name == name).text; }
+    public static Button Button(string name) { return UnityEngine.Object.FindObjectsOfType<Button>(true).First(b => b.gameObject.name == name); }
+    public static AudioSource Sound<T>() where T : Component { return UnityEngine.Object.FindObjectOfType<T>().GetComponent<AudioSource>(); }
+    public static Transform[] Pieces { get { return GroundManager.Instance.transform.Cast<Transform>().ToArray(); } }
     public static SaveState Saved { get { return Helper.Desirialize<SaveState>(Helper.Decrypt(PlayerPrefs.GetString("save"))); } }
 
     public void Do(params string[] commands)
@@ -78,7 +82,6 @@ public sealed class Play : IDisposable
         return done();
     }
 
-    public static Action<string> Trace;
     static string NextMove()
     {
         PlayerController runner = Runner;
@@ -105,8 +108,9 @@ public sealed class Play : IDisposable
                     near[l] = ahead;
                     what[l] = c.tag;
                 }
-                // In the air the runner cannot jump again, so a jumpable obstacle is as hard as any.
-                if (danger && (c.tag == "Obstacle" || (c.tag == "JumpableObstacle" && !grounded))) hard[l] = Math.Min(hard[l], ahead);
+                // In the air the runner cannot jump again, so a jumpable obstacle beyond the one it
+                // jumps is as hard as any.
+                if (danger && (c.tag == "Obstacle" || (c.tag == "JumpableObstacle" && !grounded && ahead > 4))) hard[l] = Math.Min(hard[l], ahead);
                 if (l < 3 && worth < goalAt && ahead > -0.5f)
                 {
                     goalAt = worth;
@@ -115,7 +119,6 @@ public sealed class Play : IDisposable
                 }
             }
         }
-        if (Trace != null && goalAt < -50) Trace($"z {at.z:0.0} x {at.x:0.0} y {at.y:0.0} lane {lane} moved {runner.moved} goal {goal} ahead {goalAhead:0.0} near {near[0]:0}/{near[1]:0}/{near[2]:0}/{near[3]:0} hard {hard[0]:0}/{hard[1]:0}/{hard[2]:0} what {what[0]}/{what[1]}/{what[2]}");
         if (what[3] == "JumpableObstacle" && near[3] < 3 && grounded) return "up";
         if (what[3] == "TopCollider" && near[3] < 6) return "down";
         // A lane is as safe as its nearest hard obstacle, or less with any danger close ahead.
