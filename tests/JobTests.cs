@@ -12,13 +12,6 @@ public class JobTests
 {
     const string StorePage = "https://play.google.com/store/apps/details?id=com.example.runner";
 
-    // The obstacles of a piece, by prefab and lane.
-    static string Row(Transform piece)
-    {
-        return string.Join(",", piece.Cast<Transform>().Where(c => c.GetComponent<Obstacle>() != null)
-            .Select(c => c.gameObject.name.Replace("(Clone)", "") + "@" + c.localPosition.x));
-    }
-
     [Fact]
     public void Launch()
     {
@@ -68,7 +61,7 @@ public class JobTests
         using (var play = new Play())
         {
             Assert.Equal(new[] { "", "Block@0,Wall@-4", "Block@4", "Block@0,Wall@4", "Block@-4",
-                "Jumpable@0,Jumpable@4,Jumpable@-4", "Barrier@0,Barrier@4,Barrier@-4", "", "" }, Play.Pieces.Select(Row));
+                "Jumpable@0,Jumpable@4,Jumpable@-4", "Barrier@0,Barrier@4,Barrier@-4", "", "" }, Play.Pieces.Select(Play.Row));
             play.Do("tap");
             foreach (var (z, swipe, hint) in new[] { (0f, "right", "SwipeRightHint"), (25f, "left", "SwipeLeftHint"),
                 (42f, "left", "SwipeLeftHint"), (62f, "right", "SwipeRightHint"), (85f, "up", "SwipeUpHint"), (110f, "down", "SwipeDownHint") })
@@ -224,7 +217,7 @@ public class JobTests
             Assert.True(Play.At.z >= skyEnd);
             var after = Play.Pieces.Except(before).Where(p => p.position.z + 20 > skyEnd).Take(3).ToArray();
             Assert.Equal(3, after.Length);
-            Assert.All(after, p => Assert.Equal("", Row(p)));
+            Assert.All(after, p => Assert.Equal("", Play.Row(p)));
             Assert.False(play.Steer(3, () => Play.Crashed));
         }
     }

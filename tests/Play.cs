@@ -40,6 +40,13 @@ public sealed class Play : IDisposable
     public static Button Button(string name) { return UnityEngine.Object.FindObjectsOfType<Button>(true).First(b => b.gameObject.name == name); }
     public static AudioSource Sound<T>() where T : Component { return UnityEngine.Object.FindObjectOfType<T>().GetComponent<AudioSource>(); }
     public static Transform[] Pieces { get { return GroundManager.Instance.transform.Cast<Transform>().ToArray(); } }
+    // The obstacles of a piece, by prefab and lane.
+    public static string Row(Transform piece)
+    {
+        return string.Join(",", piece.Cast<Transform>().Where(c => c.GetComponent<Obstacle>() != null)
+            .Select(c => c.gameObject.name.Replace("(Clone)", "") + "@" + c.localPosition.x));
+    }
+
     public static SaveState Saved { get { return Helper.Desirialize<SaveState>(Helper.Decrypt(PlayerPrefs.GetString("save"))); } }
 
     public void Do(params string[] commands)
@@ -73,7 +80,8 @@ public sealed class Play : IDisposable
     public bool Steer(float seconds, Func<bool> done = null)
     {
         done = done ?? (() => false);
-        for (int f = 0; f < seconds * 60 && !done(); f++)
+        float end = Time.time + seconds - 0.001f;
+        while (Time.time < end && !done())
         {
             string move = NextMove();
             if (move != null) Do("swipe " + move);
