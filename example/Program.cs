@@ -84,7 +84,7 @@ public static class Program
     {
         Button button = UnityEngine.Object.FindObjectsOfType<Button>(true).FirstOrDefault(b => b.gameObject.name == name);
         if (button == null) return "No button named " + name;
-        if (!button.gameObject.activeInHierarchy) return name + " is not shown";
+        if (!Shown(button.gameObject)) return name + " is not shown";
         if (!button.interactable) return name + " is disabled";
         // A frame for the click, and one for a scene it loads to start.
         button.onClick.Invoke();
