@@ -18,13 +18,6 @@ namespace UnityEngine
         }
 
         public void ResetTrigger(string name) { triggers.Remove(name); }
-
-        internal override Component Clone()
-        {
-            var clone = (Animator)base.Clone();
-            clone.triggers = new List<string>(triggers);
-            return clone;
-        }
     }
 
     public class AudioSource : Behaviour
