@@ -101,9 +101,10 @@ public static class Program
         PlayerController runner = UnityEngine.Object.FindObjectOfType<PlayerController>();
         Vector3 at = runner.transform.position;
         s.AppendLine(string.Format(CultureInfo.InvariantCulture, "Runner: lane {0} (x {1:0.0}), height {2:0.0}, distance {3:0.0}", Math.Round(at.x / 4) + 1, at.x, at.y, at.z));
+        Collider[] colliders = UnityEngine.Object.FindObjectsOfType<Collider>();
         foreach (int lane in new[] { -4, 0, 4 })
         {
-            var ahead = UnityEngine.Object.FindObjectsOfType<Collider>()
+            var ahead = colliders
                 .Where(c => c.tag != "Untagged" && c.tag != "Player" && c.bounds.min.x < lane && c.bounds.max.x > lane && c.bounds.max.z > at.z && c.bounds.min.z - at.z < 60)
                 .OrderBy(c => c.bounds.min.z)
                 .Select(c => string.Format(CultureInfo.InvariantCulture, "{0} {1:0}", c.tag, Math.Max(0, c.bounds.min.z - at.z)));

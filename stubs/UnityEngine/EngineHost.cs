@@ -126,7 +126,7 @@ namespace UnityEngine
         // Each pair of colliders, one a trigger, that starts to overlap tells the scripts on both.
         static void CheckTriggers()
         {
-            Collider[] all = Colliders();
+            Collider[] all = Object.FindObjectsOfType<Collider>();
             Bounds[] bounds = all.Select(c => c.bounds).ToArray();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Length; i++)
@@ -142,7 +142,6 @@ namespace UnityEngine
             touching = now;
         }
 
-        internal static Collider[] Colliders() { return components.OfType<Collider>().Where(c => Live(c.gameObject)).ToArray(); }
         internal static bool Live(GameObject o) { return !o.dying && o.activeInHierarchy; }
         static bool Runs(MonoBehaviour b) { return b.enabled && Live(b.gameObject); }
         static MonoBehaviour[] Scripts() { return components.OfType<MonoBehaviour>().ToArray(); }

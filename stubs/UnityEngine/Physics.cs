@@ -25,7 +25,7 @@ namespace UnityEngine
         public void Move(Vector3 motion)
         {
             transform.position += motion;
-            foreach (Collider other in EngineHost.Colliders())
+            foreach (Collider other in Object.FindObjectsOfType<Collider>())
                 if (!ReferenceEquals(other, this) && !other.isTrigger && other.bounds.Intersects(bounds))
                     EngineHost.SendAll(gameObject, "OnControllerColliderHit", new ControllerColliderHit { collider = other });
         }
@@ -48,7 +48,7 @@ namespace UnityEngine
         // the ray's start.
         public static bool Raycast(Ray ray, float maxDistance)
         {
-            foreach (Collider c in EngineHost.Colliders())
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
             {
                 Bounds b = c.bounds;
                 if (c.isTrigger || b.Contains(ray.origin)) continue;
