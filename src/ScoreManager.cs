@@ -81,16 +81,16 @@ public class ScoreManager : MonoBehaviour {
     public void UpdateCoin()
     {
         coin++;
-        // Overwrites the saved coin total with this run's count.
-        SaveManager.Instance.state.coins = coin;
+        // Each coin adds one to the saved total; coin is this run's count.
+        SaveManager.Instance.state.coins++;
         UIGameManager.Instance.UpdateCoins(coin);
     }
 
     void DecreaseModifierTimer()
     {
         UIGameManager.Instance.DecreaseModifierTimer();
-        // The timer stops once the slider drops below 0. The UI owns the time bar value.
-        if(UIGameManager.Instance.modifierTimeBar.GetComponent<Slider>().value < 0)
+        // The timer stops once the bar has run out and the UI has put the score back to x1.
+        if(scoreModifier == 1)
         {
             CancelInvoke("DecreaseModifierTimer");
         }

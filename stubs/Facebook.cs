@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK's link share (Facebook.Unity): shares nothing, records the link and
+// Stand-in for the Facebook SDK's link share (Facebook.Unity): prints and records the link it shares and
 // answers success, unless a test sets it to cancelled or to an error.
 using System;
 
@@ -21,6 +21,7 @@ namespace Facebook.Unity
         public static void ShareLink(Uri contentURL, FacebookDelegate<IShareResult> callback = null)
         {
             lastSharedLink = contentURL;
+            Console.WriteLine("Shared " + contentURL);
             if (callback != null) callback(new ShareResult());
         }
 

@@ -184,17 +184,23 @@ public class JobTests
             Assert.True(Play.Open("ShopPanel"));
             play.Do("click BuyMultiplierButton");
             Assert.True(Play.Open("MoreCoinsPanel"));
-            play.Do("click WatchVideoButton", "click CloseShopButton");
-            Assert.Equal("1", Play.Text("Multipliers"));
+            play.Do("click WatchVideoButton", "click BuyMultiplierButton", "click WatchVideoButton", "click CloseShopButton");
+            Assert.Equal("2", Play.Text("Multipliers"));
             play.Do("click MultiplierButton");
             Assert.Equal("x2", Play.Text("ModifierText"));
-            Assert.Equal("0", Play.Text("Multipliers"));
+            Assert.Equal("1", Play.Text("Multipliers"));
             Assert.False(Play.Button("MultiplierButton").interactable);
             Assert.True(Play.Open("ModifierTimeBar"));
-            play.Steer(1.3f);
-            Assert.Equal("x1", Play.Text("ModifierText"));
+            float start = Time.time;
+            Assert.True(play.Steer(3, () => Play.Text("ModifierText") == "x1"));
+            float first = Time.time - start;
             Assert.True(Play.Button("MultiplierButton").interactable);
             Assert.False(Play.Open("ModifierTimeBar"));
+            // A later multiplier in the run holds x2 as long.
+            play.Do("click MultiplierButton");
+            start = Time.time;
+            Assert.True(play.Steer(3, () => Play.Text("ModifierText") == "x1"));
+            Assert.InRange(Time.time - start, first - 0.05f, first + 0.05f);
         }
     }
 
@@ -326,15 +332,17 @@ public class JobTests
             play.Wait(4);
             play.Do("click ShareForCoinsButton");
             play.Wait(2);
-            play.Do("click CloseCoinsButton", "tap", "click MultiplierButton");
+            play.Do("click CloseCoinsButton", "tap");
+            Assert.True(play.Steer(20, () => Play.Text("Coins") == "1"));
+            play.Do("click MultiplierButton");
             Assert.True(Play.Open("ShopPanel"));
-            Assert.Equal("300", Play.Text("ShopBottles"));
+            Assert.Equal("301", Play.Text("ShopBottles"));
             Assert.Equal("0", Play.Text("ShopMultipliers"));
             play.Do("click BuyMultiplierButton");
             Assert.Equal("+1 Multiplier", Play.Text("TopIndicatorText"));
             Assert.Equal("1", Play.Text("ShopMultipliers"));
             play.Wait(1);
-            Assert.Equal("0", Play.Text("ShopBottles"));
+            Assert.Equal("1", Play.Text("ShopBottles"));
             play.Do("click CloseShopButton");
             Assert.False(GameManager.Instance.gamePaused);
             Assert.Equal("1", Play.Text("Multipliers"));
