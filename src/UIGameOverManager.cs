@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using Facebook.Unity;
-using System;
 
 public class UIGameOverManager : MonoBehaviour
 {
@@ -85,6 +83,6 @@ public class UIGameOverManager : MonoBehaviour
 
 	public void Share()
 	{
-		FB.ShareLink(new Uri("https://play.google.com/store/apps/details?id=" + Application.identifier));
+		UISettingManager.Instance.Share ();
 	}
 }
