@@ -246,9 +246,9 @@ public class GameManager : MonoBehaviour {
 
   public void ResetPhase(){
     phaseExecuted = false;
-    // Pushes the next jetpack later each time, e.g. at 25s elapsed with 20 and 5 the next is at
-    // 50, then the gap grows by 5 more.
-    timeToLaunchJetpack = timeSinceLoadGame + timeToLaunchJetpack + timeToLaunchJetPackModifier;
+    // The next jetpack comes 20 s plus the modifier after this one ends, e.g. at 25s elapsed with
+    // 5 the next is at 50, then the gap grows by 5 more.
+    timeToLaunchJetpack = timeSinceLoadGame + 20 + timeToLaunchJetPackModifier;
     timeToLaunchJetPackModifier += 5;
   }
 }

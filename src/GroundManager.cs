@@ -50,6 +50,7 @@ public class GroundManager : MonoBehaviour {
   private float tatumTimeToSpawn = 20;
   private float spawnCoinsTime;
   private bool spawnCoins;
+  private float coinsTimeToSpawn;
 
   private PlayerController player;
 
@@ -94,11 +95,11 @@ public class GroundManager : MonoBehaviour {
       spawnTatumTime = Time.time;
     }
 
-    // A new random interval is drawn every frame, so the delay between coin spawns is not a fixed
-    // 3 to 10 seconds.
-    if(Time.time - spawnCoinsTime >= Random.Range(3.0f,10.0f) && !spawnCoins){
+    // The delay to the next coins is drawn once per spawn, 3 to 10 seconds.
+    if(Time.time - spawnCoinsTime >= coinsTimeToSpawn && !spawnCoins){
       spawnCoins = true;
       spawnCoinsTime = Time.time;
+      coinsTimeToSpawn = Random.Range(3.0f,10.0f);
     }
     
     // zPos is the far end of the generated track.
@@ -382,6 +383,7 @@ public class GroundManager : MonoBehaviour {
     gamePhase = 0;
     spawnTatumTime = Time.time;
     spawnCoinsTime = Time.time;
+    coinsTimeToSpawn = Random.Range(3.0f,10.0f);
 
     // Starts clearing behind pieces after 10 seconds, then every 5 seconds.
     InvokeRepeating("DestroyPlateforms", 10, 5);

@@ -303,7 +303,7 @@ public class PlayerController : MonoBehaviour
     {
         if(hitPoint < 0.3)
         {
-            hitPoint += 0.001f;
+            hitPoint = Mathf.Min(hitPoint + 0.001f, 0.3f);
         }
     }
 

@@ -59,12 +59,13 @@ public class ScoreManager : MonoBehaviour {
         tatumCollected++;
         UIGameManager.Instance.UpdateTutam(tatumCollected);
         // Every 30th collected item doubles the score while the timer runs, and the count restarts
-        // at 0.
+        // at 0. A timer still running starts over.
         if(tatumCollected == 30)
         {
             scoreModifier = 2;
             UIGameManager.Instance.UpdateModifier(scoreModifier);
             UIGameManager.Instance.ShowModifierTimeBar();
+            CancelInvoke("DecreaseModifierTimer");
             InvokeRepeating("DecreaseModifierTimer", 0, 0.1f);
             tatumCollected = 0;
         }

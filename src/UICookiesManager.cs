@@ -105,7 +105,7 @@ public class UICookiesManager : MonoBehaviour {
     public void AddCoins(int coins)
     {
         // The total is saved at once. The displayed number catches up by 1 per tick.
-        SaveManager.Instance.SetCoins(cookiesNmbr + coins);
+        SaveManager.Instance.SetCoins(SaveManager.Instance.GetCoins() + coins);
         SaveManager.Instance.state.sharedfbforcoins = true;
         SaveManager.Instance.SetCoinsTimefbShare();
         fbshareForCoins.interactable = false;

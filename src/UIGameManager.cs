@@ -70,6 +70,7 @@ public class UIGameManager : MonoBehaviour
 		indicatorPanel.GetComponent<Animator> ().SetTrigger ("FadeIn");
 		// The fade-out is scheduled by method name, so renaming HideIndicatorPanel silently stops
 		// the panel from fading out.
+		CancelInvoke ("HideIndicatorPanel");
 		Invoke ("HideIndicatorPanel", 3f);
 	}
 
