@@ -126,9 +126,10 @@ public class JobTests
             Assert.True(z > 300);
             Assert.InRange(Play.Pieces.Max(p => p.position.z) - z, 170, 210);
             Assert.True(Play.Pieces.Min(p => p.position.z) > z - 40 - 5 * 26);
-            Assert.Contains(UnityEngine.Object.FindObjectsOfType<Collider>(), c => c.tag == "Coin");
-            Assert.Contains(UnityEngine.Object.FindObjectsOfType<Rigidbody>(), r => r.transform.position.z < z && r.useGravity);
+            Assert.True(Play.Text("Coins") != "0" || UnityEngine.Object.FindObjectsOfType<Collider>().Any(c => c.tag == "Coin"));
             Assert.All(UnityEngine.Object.FindObjectsOfType<Rigidbody>().Where(r => r.transform.position.z > z + 10), r => Assert.False(r.useGravity));
+            Assert.True(play.Steer(30, () => UnityEngine.Object.FindObjectsOfType<Rigidbody>().Any(r => r.useGravity)));
+            Assert.All(UnityEngine.Object.FindObjectsOfType<Rigidbody>().Where(r => r.useGravity), r => Assert.True(r.transform.position.z < Play.At.z + 6));
         }
     }
 
@@ -219,12 +220,22 @@ public class JobTests
             var before = Play.Pieces;
             float skyEnd = GroundManager.Instance.lastzSkyPos;
             Assert.True(play.Steer(20, () => !Play.Runner.IsFlying()));
+            float landed = Time.time;
             Assert.InRange(Play.At.y, -0.16f, 0);
             Assert.True(Play.At.z >= skyEnd);
             var after = Play.Pieces.Except(before).Where(p => p.position.z + 20 > skyEnd).Take(3).ToArray();
             Assert.Equal(3, after.Length);
             Assert.All(after, p => Assert.Equal("", Play.Row(p)));
             Assert.False(play.Steer(3, () => Play.Crashed));
+            // The next jetpack comes 25 s after the landing, the one after it 30 s after the next.
+            Func<bool> next = () => Play.Pieces.Any(p => p.tag == "JetPackPlateform" && p.position.z > Play.At.z);
+            foreach (float gap in new[] { 25f, 30f })
+            {
+                Assert.False(play.Steer(landed + gap - 0.5f - Time.time, next));
+                Assert.True(play.Steer(1, next));
+                Assert.True(play.Steer(30, () => Play.Runner.IsFlying()) && play.Steer(30, () => !Play.Runner.IsFlying()));
+                landed = Time.time;
+            }
         }
     }
 
@@ -304,7 +315,7 @@ public class JobTests
         using (var play = new Play(Play.Trained))
         {
             play.Do("tap");
-            play.Steer(1);
+            play.Steer(3, () => Play.At.z > 20 && Play.At.y < 0);
             play.Do("click PauseButton");
             Assert.True(Play.Open("PausePanel"));
             foreach (string name in new[] { "Score", "HighScore", "Coins", "Tatum" }) Assert.Equal(Play.Text(name), Play.Text("Pause" + name));

@@ -98,7 +98,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void TheTatumCountStartsAgainAfterTheThirtieth()
+    public void TheTatumCountStartsAgainAfterTheThirtiethAndTheNextThirtiethStartsTheTimeBarOver()
     {
         using (var play = new Play(new SaveState { tutorial = 6, tutamCollected = 29 }))
         {
@@ -107,6 +107,10 @@ public class RuleTests
             ScoreManager.Instance.UpdateTatum();
             Assert.Equal("1/30", Play.Text("Tatum"));
             Assert.Equal("x2", Play.Text("ModifierText"));
+            play.Steer(0.5f);
+            for (int i = 0; i < 29; i++) ScoreManager.Instance.UpdateTatum();
+            Assert.False(play.Steer(0.9f, () => Play.Text("ModifierText") == "x1"));
+            Assert.True(play.Steer(0.3f, () => Play.Text("ModifierText") == "x1"));
         }
     }
 
