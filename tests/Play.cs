@@ -211,12 +211,12 @@ public sealed class Play : IDisposable
             while (near < hard.Count && hard[near][2] + 3 < z - 0.55f) near++;
             for (int i = near; i < hard.Count && hard[i][2] < z + 0.55f + depth; i++)
                 if (Meets(hard[i], x, y, z, depth) && !(hard[i][6] == 1 && slide > 0)) return f - 100;
-            foreach (float[] prize in prizes)
-                if (prize[2] < z + 0.55f + depth && Meets(prize, x, y, z, depth) && taken.Add(prize))
+            for (int i = 0; i < prizes.Count && prizes[i][2] < z + 0.55f + depth; i++)
+                if (Meets(prizes[i], x, y, z, depth) && taken.Add(prizes[i]))
                 {
-                    score += prize[6];
+                    score += prizes[i][6];
                     // A jetpack flies the runner over whatever follows.
-                    if (prize[6] == 1000) return score;
+                    if (prizes[i][6] == 1000) return score;
                 }
             z += depth;
             if (steady) break;
