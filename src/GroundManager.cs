@@ -114,7 +114,7 @@ public class GroundManager : MonoBehaviour {
     //Randomly choose a route
     int randomIndex = Random.Range(0, pieces.Count);
     Piece piece = pieces[randomIndex];  
-    GameObject go = Instantiate(piece.gameObject) as GameObject;
+    GameObject go = Instantiate(piece.gameObject);
     go.transform.SetParent(transform);
     go.transform.localPosition = Vector3.forward * zPos;
     zPos += piece.length;
@@ -139,56 +139,56 @@ public class GroundManager : MonoBehaviour {
   private void GenerateTutoObstacle(Transform parent){
 		switch(tutorial){
       	case 0:
-	        GameObject obstacleGo = Instantiate(obstacles[0].gameObject) as GameObject;
+	        GameObject obstacleGo = Instantiate(obstacles[0].gameObject);
 	        obstacleGo.transform.SetParent(parent);
 	        obstacleGo.transform.localPosition = Vector3.zero;
 	      
-	        GameObject coinGo = Instantiate(obstacles[1].gameObject) as GameObject;
+	        GameObject coinGo = Instantiate(obstacles[1].gameObject);
 	        coinGo.transform.SetParent(parent);
 	        coinGo.transform.localPosition = new Vector3(-4, 0, 0);
       	break;
       	case 1:
-      		obstacleGo = Instantiate(obstacles[0].gameObject) as GameObject;
+      		obstacleGo = Instantiate(obstacles[0].gameObject);
 	        obstacleGo.transform.SetParent(parent);
 	        obstacleGo.transform.localPosition = new Vector3(4, 0, -3);
       	break;      
       	case 2:
-      		obstacleGo = Instantiate(obstacles[0].gameObject) as GameObject;
+      		obstacleGo = Instantiate(obstacles[0].gameObject);
 	        obstacleGo.transform.SetParent(parent);
 	        obstacleGo.transform.localPosition = new Vector3(0, 0, -3);
 	      
-	        coinGo = Instantiate(obstacles[1].gameObject) as GameObject;
+	        coinGo = Instantiate(obstacles[1].gameObject);
 	        coinGo.transform.SetParent(parent);
 	        coinGo.transform.localPosition = new Vector3(4, 0, -3);
       	break;
       	case 3:
-	        obstacleGo = Instantiate(obstacles[0].gameObject) as GameObject;
+	        obstacleGo = Instantiate(obstacles[0].gameObject);
 	        obstacleGo.transform.SetParent(parent);
 	        obstacleGo.transform.localPosition = new Vector3(-4, 0, -3);	      
       	break;
       	case 4:
-	        GameObject boardGo = Instantiate(obstacles[3].gameObject) as GameObject;
+	        GameObject boardGo = Instantiate(obstacles[3].gameObject);
 	        boardGo.transform.SetParent(parent);
 	        boardGo.transform.localPosition = new Vector3(0, 0, -6);
 	      
-	        GameObject board2Go = Instantiate(obstacles[3].gameObject) as GameObject;
+	        GameObject board2Go = Instantiate(obstacles[3].gameObject);
 	        board2Go.transform.SetParent(parent);
 	        board2Go.transform.localPosition = new Vector3(4, 0, -6);
 	      
-	        GameObject board3Go = Instantiate(obstacles[3].gameObject) as GameObject;
+	        GameObject board3Go = Instantiate(obstacles[3].gameObject);
 	        board3Go.transform.SetParent(parent);
 	        board3Go.transform.localPosition = new Vector3(-4, 0, -6);
       	break;
       	case 5:
-	        GameObject barrierGo = Instantiate(obstacles[4].gameObject) as GameObject;
+	        GameObject barrierGo = Instantiate(obstacles[4].gameObject);
 	        barrierGo.transform.SetParent(parent);
 	        barrierGo.transform.localPosition = new Vector3(0, 0, -6);
 	      
-	        GameObject barrierGo2 = Instantiate(obstacles[4].gameObject) as GameObject;
+	        GameObject barrierGo2 = Instantiate(obstacles[4].gameObject);
 	        barrierGo2.transform.SetParent(parent);
 	        barrierGo2.transform.localPosition = new Vector3(4, 0, -6);
 	      
-	        GameObject barrierGo3 = Instantiate(obstacles[4].gameObject) as GameObject;
+	        GameObject barrierGo3 = Instantiate(obstacles[4].gameObject);
 	        barrierGo3.transform.SetParent(parent);
 	        barrierGo3.transform.localPosition = new Vector3(-4, 0, -6);
       	break;
@@ -199,7 +199,7 @@ public class GroundManager : MonoBehaviour {
     //Randomly choose a route
     int randomIndex = Random.Range(0, pieces.Count);
     Piece piece = pieces[randomIndex];  
-    GameObject go = Instantiate(piece.gameObject) as GameObject;
+    GameObject go = Instantiate(piece.gameObject);
     go.transform.SetParent(transform);
     go.transform.localPosition = Vector3.forward * zPos;
     zPos += piece.length;
@@ -231,13 +231,13 @@ public class GroundManager : MonoBehaviour {
         // The first of these pieces stays clear so the player can take off.
         if(flyBigObstacles != 0){ //first piece must be clear
           //Place a big 30 meters high obstacle
-          GameObject skyGo = Instantiate(bigObstaclePrefab.gameObject) as GameObject;
+          GameObject skyGo = Instantiate(bigObstaclePrefab.gameObject);
           skyGo.transform.SetParent(parent);
           skyGo.transform.localPosition = new Vector3(0, 2.3f, 0);
           
           //Place 3 coins above this obstacle
           int[] xRange = {0, 4, -4};
-          GameObject skyCoin = Instantiate(skyCoinsPrefab.gameObject) as GameObject;
+          GameObject skyCoin = Instantiate(skyCoinsPrefab.gameObject);
           skyCoin.transform.SetParent(parent);
           skyCoin.transform.localPosition = new Vector3(xRange[Random.Range(0,3)],8.5f,0);
         }
@@ -277,7 +277,7 @@ public class GroundManager : MonoBehaviour {
 
       randomIndex = Random.Range(tutoIndex,obstacles.Count);   
       TmpRandomIndex.Add(randomIndex);
-      GameObject go = Instantiate(obstacles[randomIndex].gameObject) as GameObject;
+      GameObject go = Instantiate(obstacles[randomIndex].gameObject);
       go.transform.SetParent(parent);
 
       if(i == 0){
@@ -296,13 +296,13 @@ public class GroundManager : MonoBehaviour {
           
           if(go.tag == "JumpableObstacle"){
             //Add a jetpack
-            GameObject jetpackObstGameObject = Instantiate(jetpackPrefab.gameObject) as GameObject;
+            GameObject jetpackObstGameObject = Instantiate(jetpackPrefab.gameObject);
             jetpackObstGameObject.transform.SetParent(go.transform);
             jetpackObstGameObject.transform.position = new Vector3(0,2, 0); 
 
             jetPackSpawned = true;
           }else if(go.tag == "EmptyObstacle"){
-            GameObject jetpackEmptyGameObject = Instantiate(jetpackPrefab.gameObject) as GameObject;
+            GameObject jetpackEmptyGameObject = Instantiate(jetpackPrefab.gameObject);
             jetpackEmptyGameObject.transform.SetParent(go.transform);
             jetpackEmptyGameObject.transform.position = Vector3.zero; 
 
@@ -316,13 +316,13 @@ public class GroundManager : MonoBehaviour {
           if(spawnTatum && removePieceAt == i){
             if(go.tag == "JumpableObstacle"){
               //Add a tatum
-              tatumGameObject = Instantiate(tatumPrefab.gameObject) as GameObject;
+              tatumGameObject = Instantiate(tatumPrefab.gameObject);
               tatumGameObject.transform.SetParent(go.transform);
               tatumGameObject.transform.position = new Vector3(0,1.2f, 0);
               spawnTatum = false;
               tatumTimeToSpawn += 20;
             }else if(go.tag == "EmptyObstacle"){
-              tatumGameObject = Instantiate(tatumPrefab.gameObject) as GameObject;
+              tatumGameObject = Instantiate(tatumPrefab.gameObject);
               tatumGameObject.transform.SetParent(go.transform);
               tatumGameObject.transform.position = Vector3.up;
               spawnTatum = false;
@@ -332,13 +332,13 @@ public class GroundManager : MonoBehaviour {
           
           //Add coins
           if(spawnCoins && go.tag == "EmptyObstacle" && tatumGameObject == null){
-            GameObject coinGo = Instantiate(coinContainerPrefab[Random.Range(0,3)].gameObject) as GameObject;
+            GameObject coinGo = Instantiate(coinContainerPrefab[Random.Range(0,3)].gameObject);
             coinGo.transform.SetParent(go.transform);
             coinGo.transform.position = Vector3.zero; 
             spawnCoins = false;
           }
           if(spawnCoins && go.tag == "JumpableObstacle" && tatumGameObject == null){
-            GameObject coinGo = Instantiate(coinContainerPrefab[2].gameObject) as GameObject;
+            GameObject coinGo = Instantiate(coinContainerPrefab[2].gameObject);
             coinGo.transform.SetParent(go.transform);
             coinGo.transform.position = Vector3.zero; 
             spawnCoins = false;
