@@ -37,7 +37,7 @@ public class MoreCoinsManager : MonoBehaviour
         CheckShowed();
         if (witchItem == "Multiplier")
         {
-            descText.text = "Watch reward video and get +" + 1 + "  " + witchItem;
+            descText.text = "Watch reward video and get +" + toGain + "  " + witchItem;
             itemImage.sprite = multiplierImage;
         }
         panel.SetActive(true);

@@ -60,9 +60,7 @@ public class UIShopManager : MonoBehaviour
 			multipliers++;
 			SaveManager.Instance.state.multipliers = multipliers;
 			multipliersText.text = multipliers.ToString();
-			// The 300 here is separate from toBuyMultiplier. Both must change together for the
-			// display to end on the saved balance.
-			StartCoroutine (DecreaseCoins(300, 10));
+			StartCoroutine (DecreaseCoins(toBuyMultiplier, 10));
 		} 
 		else 
 		{
