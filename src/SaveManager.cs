@@ -107,8 +107,7 @@ public class SaveManager : MonoBehaviour
             return DateTime.Now;
         }
 
-        long televalue = Convert.ToInt64(state.lastTimeBuyCoinsByFb);
-        return DateTime.FromBinary(televalue);
+        return DateTime.FromBinary(Convert.ToInt64(state.lastTimeBuyCoinsByFb));
     }
 
     public void ResetState()

@@ -20,7 +20,7 @@ public class UICookiesManager : MonoBehaviour {
     int cookiesNmbr;
 
     DateTime currentTime;
-    DateTime tmp;
+    DateTime nextShareTime;
 
     int cookiesToAddFb = 100;
     int cookiesToAddRV = 200;
@@ -131,10 +131,10 @@ public class UICookiesManager : MonoBehaviour {
     void CalculateDifTimeForCoinsFb()
     {
         currentTime = DateTime.Now;
-        tmp = SaveManager.Instance.GetCoinsTimefbShare().AddHours(24);
+        nextShareTime = SaveManager.Instance.GetCoinsTimefbShare().AddHours(24);
         // Uses the Hours and Minutes parts of the remaining span. For example, 5 h 30 min left
         // reads "5 Hours and 30 Minutes".
-        indicatorTextfbShareForCoins.text = "You can get more bottles after " + tmp.Subtract(currentTime).Hours + " Hours and " + tmp.Subtract(currentTime).Minutes + " Minutes";
+        indicatorTextfbShareForCoins.text = "You can get more bottles after " + nextShareTime.Subtract(currentTime).Hours + " Hours and " + nextShareTime.Subtract(currentTime).Minutes + " Minutes";
     }
 
     public void ShowRewardVideo()

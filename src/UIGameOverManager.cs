@@ -77,8 +77,7 @@ public class UIGameOverManager : MonoBehaviour
 
 	public void RateUs()
 	{
-		string url = "market://details?id=com.vellatra.rushcookie";
-		Application.OpenURL (url);
+		Application.OpenURL ("market://details?id=com.vellatra.rushcookie");
 	}
 
 	public void Share()

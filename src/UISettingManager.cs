@@ -72,14 +72,12 @@ public class UISettingManager : MonoBehaviour
 
 	public void Rate()
 	{
-		string url = "market://details?id=com.vellatra.rushcookie";
-		Application.OpenURL (url);
+		Application.OpenURL ("market://details?id=com.vellatra.rushcookie");
 	}
 
 	public void MoreApps()
 	{
-		string url = "https://play.google.com/store/apps/developer?id=Example+Studio";
-		Application.OpenURL (url);
+		Application.OpenURL ("https://play.google.com/store/apps/developer?id=Example+Studio");
 	}
 
 	public void ShowMultipleWorlds()
