@@ -19,12 +19,12 @@ public class GroundManager : MonoBehaviour {
   public float lastzSkyPos = 0.0f;
 
   //la taille de la route est de 20 soit 4 case de 5. Regarder pour changer ca mais fonctionne bien la.
-  private List<float> zPosObstacle = new List<float>(){0.0f, 8.0f, -8.0f}; //obaccuser destroy la piece 0
-
   /// <summary>
   /// Holds the candidate lanes z offsets; one is removed per obstacle, so three obstacles on a
   /// piece get different offsets.
   /// </summary>
+  private List<float> zPosObstacle = new List<float>(){0.0f, 8.0f, -8.0f}; //obaccuser destroy la piece 0
+
   public List<Piece> pieces = new List<Piece>();
   public Piece skyPiece;
 
@@ -251,10 +251,10 @@ public class GroundManager : MonoBehaviour {
 
     int randomIndex;
     float x;
-    int tutoIndex = 0;
+    int minIndex = 0;
 
     // Chooses which of the three lanes may get a tatum.
-    int removePieceAt = Random.Range(0,3);
+    int tatumLane = Random.Range(0,3);
     List<int> TmpRandomIndex = new List<int>();
     GameObject tatumGameObject = null;
     
@@ -270,12 +270,12 @@ public class GroundManager : MonoBehaviour {
         if(TmpRandomIndex[0] == 0 || TmpRandomIndex[0] == 1){
           if(TmpRandomIndex[1] == 0 || TmpRandomIndex[1] == 1){
             //On est mort, le dernier obstacle doit forcément permettre la collecte du jetpack            
-            tutoIndex = 2; //What should we select
+            minIndex = 2; //What should we select
           }
         }
       }
 
-      randomIndex = Random.Range(tutoIndex,obstacles.Count);   
+      randomIndex = Random.Range(minIndex,obstacles.Count);   
       TmpRandomIndex.Add(randomIndex);
       GameObject go = Instantiate(obstacles[randomIndex].gameObject);
       go.transform.SetParent(parent);
@@ -313,7 +313,7 @@ public class GroundManager : MonoBehaviour {
           parent.tag = "JetPackPlateform";
         } else{
 
-          if(spawnTatum && removePieceAt == i){
+          if(spawnTatum && tatumLane == i){
             if(go.tag == "JumpableObstacle"){
               //Add a tatum
               tatumGameObject = Instantiate(tatumPrefab.gameObject);
