@@ -122,7 +122,7 @@ public class GameManager : MonoBehaviour {
       timeSinceLoadGame = Time.time - timeBeganGame - diffTime;
       // phaseExecuted keeps phase 1 from being requested again until ResetPhase clears it.
       if(timeSinceLoadGame >= timeToLaunchJetpack && !phaseExecuted){
-        GroundManager.Instance.ExectuePhase(1);
+        GroundManager.Instance.ExecutePhase(1);
         phaseExecuted = true;
       }
     }

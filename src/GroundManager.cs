@@ -400,7 +400,7 @@ public class GroundManager : MonoBehaviour {
     InvokeRepeating("DestroyPlateforms", 5, 5);
   }
 
-  public void ExectuePhase(int phase){
+  public void ExecutePhase(int phase){
     gamePhase = phase;
   }
 
