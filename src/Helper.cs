@@ -16,9 +16,9 @@ public static class Helper {
 		return textWriter.ToString();
 	}
 
-	public static T Desirialize<T>(this string toDesirialize){
+	public static T Deserialize<T>(this string toDeserialize){
 		XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
-		StringReader textReader = new StringReader(toDesirialize);
+		StringReader textReader = new StringReader(toDeserialize);
 		XmlReaderSettings settings = new XmlReaderSettings();
 		// A null resolver stops the reader from loading external resources named in the XML.
 		settings.XmlResolver = null;

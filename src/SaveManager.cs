@@ -33,7 +33,7 @@ public class SaveManager : MonoBehaviour
     {
         if (PlayerPrefs.HasKey("save"))
         {
-            state = Helper.Desirialize<SaveState>(Helper.Decrypt(PlayerPrefs.GetString("save")));
+            state = Helper.Deserialize<SaveState>(Helper.Decrypt(PlayerPrefs.GetString("save")));
             // Coins and multipliers are zeroed on every load. Only scores, tutorial progress,
             // audio and share data carry across launches.
             state.coins = 0;

@@ -49,7 +49,7 @@ public sealed class Play : IDisposable
             .Select(c => c.gameObject.name.Replace("(Clone)", "") + "@" + c.localPosition.x));
     }
 
-    public static SaveState Saved { get { return Helper.Desirialize<SaveState>(Helper.Decrypt(PlayerPrefs.GetString("save"))); } }
+    public static SaveState Saved { get { return Helper.Deserialize<SaveState>(Helper.Decrypt(PlayerPrefs.GetString("save"))); } }
 
     public void Do(params string[] commands)
     {

@@ -15,7 +15,7 @@ public class RuleTests
         var state = new SaveState { highScore = 12, tutorial = 6, audio = 0, lastTimeBuyCoinsByFb = "5" };
         string stored = Helper.Encrypt(Helper.Serialize(state));
         Assert.DoesNotContain("highScore", stored);
-        SaveState back = Helper.Desirialize<SaveState>(Helper.Decrypt(stored));
+        SaveState back = Helper.Deserialize<SaveState>(Helper.Decrypt(stored));
         Assert.Equal((12, 6, 0f, "5"), (back.highScore, back.tutorial, back.audio, back.lastTimeBuyCoinsByFb));
         Assert.Throws<FormatException>(() => Helper.Decrypt("not base64!"));
         using (var play = new Play())
