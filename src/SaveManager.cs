@@ -62,12 +62,12 @@ public class SaveManager : MonoBehaviour
         return state.highScore;
     }
 
-    public void SetTutamCollected(int tutamCollected)
+    public void SetTatumCollected(int tatumCollected)
     {
-        state.tutamCollected = tutamCollected;
+        state.tutamCollected = tatumCollected;
     }
 
-    public int GetTutamCollected()
+    public int GetTatumCollected()
     {
         return state.tutamCollected;
     }

@@ -20,9 +20,9 @@ public class ScoreManager : MonoBehaviour {
     // Use this for initialization
     void Start () {
         highScore = SaveManager.Instance.GetHighScore();
-        tatumCollected = SaveManager.Instance.GetTutamCollected();
+        tatumCollected = SaveManager.Instance.GetTatumCollected();
         UIGameManager.Instance.UpdateHighScore(highScore);
-        UIGameManager.Instance.UpdateTutam(tatumCollected);
+        UIGameManager.Instance.UpdateTatum(tatumCollected);
     }
 	
     public void InvokeScoreIncrease()
@@ -57,7 +57,7 @@ public class ScoreManager : MonoBehaviour {
     public void UpdateTatum()
     {
         tatumCollected++;
-        UIGameManager.Instance.UpdateTutam(tatumCollected);
+        UIGameManager.Instance.UpdateTatum(tatumCollected);
         // Every 30th collected item doubles the score while the timer runs, and the count restarts
         // at 0. A timer still running starts over.
         if(tatumCollected == 30)
@@ -111,7 +111,7 @@ public class ScoreManager : MonoBehaviour {
     {
         SaveManager.Instance.SetHighScore(highScore);
         // The saved count is the number collected since the last reset at 30.
-        SaveManager.Instance.SetTutamCollected(tatumCollected);
+        SaveManager.Instance.SetTatumCollected(tatumCollected);
         SaveManager.Instance.Save();
     }
 

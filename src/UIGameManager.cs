@@ -32,10 +32,10 @@ public class UIGameManager : MonoBehaviour
 		Instance = this;
 	}
 
-	public void UpdateTutam(int tutam)
+	public void UpdateTatum(int tatum)
 	{
 		// Shows the count against a fixed total of 30, so 12 displays as "12/30".
-		tutamText.text = tutam.ToString() + "/30";
+		tutamText.text = tatum.ToString() + "/30";
 	}
 
 	public void UpdateModifier(int modifier)
