@@ -134,7 +134,7 @@ public class PlayerController : MonoBehaviour
                     }
                     // Descent speed grows with flySpeed to keep pace with the faster run. For
                     // example, flySpeed 2 gives -17.
-                    moveVector.y -= (15) + flySpeed;
+                    moveVector.y -= 15 + flySpeed;
                     if(transform.position.y <= initialYpos)
                     {
                         if(transform.position.y < initialYpos)
