@@ -77,7 +77,7 @@ public class UIGameOverManager : MonoBehaviour
 
 	public void RateUs()
 	{
-		Application.OpenURL ("market://details?id=com.vellatra.rushcookie");
+		UISettingManager.Instance.Rate ();
 	}
 
 	public void Share()
